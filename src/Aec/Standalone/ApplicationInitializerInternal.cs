@@ -42,10 +42,10 @@ namespace Autodesk.Aec.Standalone
             // The library is loaded from this assembly's own folder before any import is called,
             // so the imports below bind to this copy rather than one found on the search path.
             LoadLibrary(dllPath);
-            var assemblyTraits = Assembly.GetExecutingAssembly().GetName();
+            var assemblyName = Assembly.GetExecutingAssembly().GetName();
             // The native side receives this assembly's major and minor version together with the
             // lowest product it will accept. A false result stops before managed initialization.
-            if (!AecStandaloneInitializeNativeInternal(assemblyTraits.Version.Major, assemblyTraits.Version.Minor, product))
+            if (!AecStandaloneInitializeNativeInternal(assemblyName.Version.Major, assemblyName.Version.Minor, product))
             {
                 return false;
             }
