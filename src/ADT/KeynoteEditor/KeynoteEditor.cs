@@ -38,13 +38,13 @@ namespace Autodesk.ADT.KeynoteEditor
             // The check runs only after the main window closes, and only for the exact value "1".
             if (forceCrash != null  && forceCrash.Equals("1"))
             {
-                var result = MessageBox.Show("As you wish, Keynote Editor is shutting down",
-                                             "Autodesk Internal",
-                                             MessageBoxButtons.OK,
-                                             MessageBoxIcon.Stop,
-                                             MessageBoxDefaultButton.Button1,
-                                             0,
-                                             true);
+                MessageBox.Show("As you wish, Keynote Editor is shutting down",
+                                "Autodesk Internal",
+                                MessageBoxButtons.OK,
+                                MessageBoxIcon.Stop,
+                                MessageBoxDefaultButton.Button1,
+                                0,
+                                true);
                 var x = 1;
                 var y = 0;
                 // The integer division by zero throws DivideByZeroException, which is left
